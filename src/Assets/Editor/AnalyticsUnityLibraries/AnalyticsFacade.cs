@@ -50,9 +50,9 @@ namespace net.fendenor.analytics {
                 proxy = holder.AddComponent<IOSAnalyticsProxy>();
             } else if ( Application.platform == RuntimePlatform.Android ) {
                 Log( "Creating Proxy for platform 'Android'" );
-                var aux = holder.AddComponent<AndroidAnalyticsProxy>();
-                aux.SetMaster( holder );
-                proxy = aux;
+                var androidProxy = holder.AddComponent<AndroidAnalyticsProxy>();
+                androidProxy.SetMaster( holder );
+                proxy = androidProxy;
             } else if ( Application.platform == RuntimePlatform.OSXEditor
                         || Application.platform == RuntimePlatform.WindowsEditor
                         || Application.platform == RuntimePlatform.OSXPlayer
