@@ -6,8 +6,8 @@ namespace net.fendenor.analytics {
         AndroidJavaObject javaObject;
 
         public void SetMaster( GameObject owner ) {
-            AndroidJavaClass paf = new AndroidJavaClass( "net.fendenor.analytics.PeakAnalyticsFactory" );
-            javaObject = paf.CallStatic<AndroidJavaObject>( "getAnalyticsInstance", owner.name );
+            AndroidJavaClass factoryClass = new AndroidJavaClass( "net.fendenor.analytics.PeakAnalyticsFactory" );
+            javaObject = factoryClass.CallStatic<AndroidJavaObject>( "getAnalyticsInstance", owner.name );
         }
 
         public override void StartPeakAPISession( string apiKey, PeakAnalyticsMode mode ) {
