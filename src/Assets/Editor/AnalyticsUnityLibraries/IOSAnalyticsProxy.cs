@@ -108,7 +108,7 @@ namespace net.fendenor.analytics {
         public override void OnPause() { }
 
         public override void OnResume() { }
-    }
 
-    #endregion
+        #endregion
+    }
 }
